@@ -16,8 +16,8 @@ namespace GeneradorLayout
             {
                 // The data file is written first and then added to a zip of the same name beside
                 // it; the unencrypted file is left on disk after zipping.
-                string rutaArchivo = ruta + "\\" + nombre + "." + extension;
-                string rutaZip = ruta + "\\" + nombre + ".zip";
+                string rutaArchivo = Path.Combine(ruta, nombre + "." + extension);
+                string rutaZip = Path.Combine(ruta, nombre + ".zip");
 
                 // Appends to any existing file of the same name, so a repeated run adds lines to
                 // the earlier file before it is zipped.
@@ -49,7 +49,7 @@ namespace GeneradorLayout
         {
             try
             {
-                string rutaArchivo = ruta + "\\" + nombre + "." + extension;
+                string rutaArchivo = Path.Combine(ruta, nombre + "." + extension);
 
                 if (!Directory.Exists(ruta))
                 {

@@ -22,10 +22,7 @@ namespace GeneradorLayout
         /// Used by the single header and by the footer; initial headers and the body ignore it.
         /// </summary>
         public bool Mostrar { get; set; }
-        /// <summary>
-        /// Starts as null, so a header, body or footer that is used must have its list set.
-        /// </summary>
-        public List<Fila> Filas { get; set; }
+        public List<Fila> Filas { get; set; } = new List<Fila>();
 
     }
 
