@@ -19,8 +19,7 @@ namespace GeneradorLayout
                 string rutaArchivo = Path.Combine(ruta, nombre + "." + extension);
                 string rutaZip = Path.Combine(ruta, nombre + ".zip");
 
-                // Appends to any existing file of the same name, so a repeated run adds lines to
-                // the earlier file before it is zipped.
+                // Replaces any existing file of the same name, and its entry in an existing zip.
                 CrearArchivo(layout, ds, ruta, extension, nombre);
 
                 using (ZipFile zip = new ZipFile(rutaZip))
@@ -30,7 +29,7 @@ namespace GeneradorLayout
                     zip.StatusMessageTextWriter = System.Console.Out;
                     // "/" puts the file at the root of the archive instead of under its full disk
                     // path.
-                    zip.AddFile(rutaArchivo, "/");
+                    zip.UpdateFile(rutaArchivo, "/");
                     zip.Save();
                 }
             }
@@ -56,12 +55,13 @@ namespace GeneradorLayout
                     Directory.CreateDirectory(ruta);
                 }
 
-                // The second argument is append mode: an existing file is extended, not replaced.
-                using (StreamWriter stream = new StreamWriter(rutaArchivo, true))
+                // The second argument turns append mode off: an existing file is replaced, not extended.
+                using (StreamWriter stream = new StreamWriter(rutaArchivo, false))
                 {
-                    // Header and footer lines also read from row 0, so an empty first table throws
-                    // on the first header or footer that is written.
+                    // Header and footer lines read from row 0, or from an empty row when the first
+                    // table has none.
                     DataTable tabla = ds.Tables[0];
+                    DataRow primeraFila = tabla.Rows.Count > 0 ? tabla.Rows[0] : tabla.NewRow();
                     string linea = "";
                     bool csv = false;
                     // Only the exact lowercase "csv" turns on comma separators; "CSV" gives
@@ -72,14 +72,14 @@ namespace GeneradorLayout
                     //Generar cabecera inicial
                     foreach (var cabecera in layout.ListaLayoutCabecera)
                     {
-                        linea = GenerarLinea(cabecera.Filas, tabla.Rows[0], ds, csv);
+                        linea = GenerarLinea(cabecera.Filas, primeraFila, ds, csv);
                         stream.WriteLine(linea);
                     }
 
                     //Generar cabecera
                     if (layout.LayoutCabecera.Mostrar)
                     {
-                        linea = GenerarLinea(layout.LayoutCabecera.Filas, tabla.Rows[0], ds, csv);
+                        linea = GenerarLinea(layout.LayoutCabecera.Filas, primeraFila, ds, csv);
                         stream.WriteLine(linea);
                     }
 
@@ -93,7 +93,7 @@ namespace GeneradorLayout
                     //Generar pie
                     if (layout.LayoutPie.Mostrar)
                     {
-                        linea = GenerarLinea(layout.LayoutPie.Filas, tabla.Rows[0], ds, csv);
+                        linea = GenerarLinea(layout.LayoutPie.Filas, primeraFila, ds, csv);
                         stream.WriteLine(linea);
                     }
                 }
@@ -133,13 +133,17 @@ namespace GeneradorLayout
                 {
                     // Column fields pass the column width as both padding length and final width,
                     // so the value is padded and then cut to exactly that width.
-                    linea = linea + Etc.
+                    string valor = Etc.
                         AjustarPalabra(Etc.ODatoFila(filaTabla, item.NombreColumna)
                         , item.TamanoColumna, item.TamanoColumna, item.CaracterDefault, item.Orientacion);
+                    // In csv a value holding a comma or a quote goes in quotes, its quotes doubled.
+                    if (csv && (valor.Contains(",") || valor.Contains("\"")))
+                        valor = "\"" + valor.Replace("\"", "\"\"") + "\"";
+                    linea = linea + valor;
                 }
                 else if (item.Tipo == "datoDefault")
                 {
-                    linea = linea + Etc.AjustarPalabra(string.Format(item.CaracterDefault), item.NumeroCaracteres, item.TamanoColumna, string.Format(item.CaracterDefault), item.Orientacion);
+                    linea = linea + Etc.AjustarPalabra(item.CaracterDefault, item.NumeroCaracteres, item.TamanoColumna, item.CaracterDefault, item.Orientacion);
 
                     //por ejemplo constantes en el layout.
                 }

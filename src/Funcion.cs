@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using System.Globalization;
 using Serilog;
 
 namespace GeneradorLayout
@@ -28,11 +29,11 @@ namespace GeneradorLayout
                 return "";
         }
 
-        private float SumarCuerpo(DataTable tabla, string columna)
+        private decimal SumarCuerpo(DataTable tabla, string columna)
         {
             try
             {
-                float suma = 0;
+                decimal suma = 0;
 
                 if (!tabla.Columns.Contains(columna))
                 {
@@ -43,10 +44,10 @@ namespace GeneradorLayout
                 foreach (DataRow fila in tabla.Rows)
                 {
                     string valor = fila[columna].ToString();
-                    float resultado = 0;
+                    decimal resultado = 0;
                     // Values that do not parse as numbers, including DBNull, are skipped instead
                     // of failing the total.
-                    if (float.TryParse(valor, out resultado)) //comprobamos que sea un valor sumable.
+                    if (decimal.TryParse(valor, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out resultado)) //comprobamos que sea un valor sumable.
                     {
                         suma = suma + resultado;
                     }
@@ -73,7 +74,7 @@ namespace GeneradorLayout
         {
             try
             {
-                float suma = SumarCuerpo(tabla, columna);
+                decimal suma = SumarCuerpo(tabla, columna);
                 string cero = "0";
                 string cadPrecision = "";
 

@@ -77,7 +77,8 @@ namespace GeneradorLayout.Tests
         [Fact]
         public void GenerarLayoutEncriptarDejaArchivoYZipEnLaCarpeta()
         {
-            new CrearLayout().GenerarLayoutEncriptar(Completo(), Datos("Ña"), carpeta, "csv", "z", "clave");
+            for (int i = 0; i < 2; i++)
+                new CrearLayout().GenerarLayoutEncriptar(Completo(), Datos("Ña"), carpeta, "csv", "z", "clave");
 
             Assert.Equal(new[] { "z.csv", "z.zip" }, Directory.GetFiles(carpeta).Select(Path.GetFileName).OrderBy(n => n));
             using (ZipFile zip = ZipFile.Read(Path.Combine(carpeta, "z.zip")))
@@ -115,6 +116,8 @@ namespace GeneradorLayout.Tests
             Assert.Throws<Exception>(() => funcion.SumarCuerpo(ds.Tables[1], "Falta", 2));
             Assert.Equal("N", funcion.EjecutarFuncion("CaracteresSi", ParametrosCaracteresSi("abcd"), ds));
             Assert.Equal("Na", Etc.ODatoFila(ds.Tables[0].Rows[0], 0));
+            ds.Tables[1].Rows.Add("1234567.89");
+            Assert.Equal("1234583.14", funcion.SumarCuerpo(ds.Tables[1], "Importe", 2));
         }
 
         [Fact]
@@ -128,25 +131,25 @@ namespace GeneradorLayout.Tests
         }
 
         [Fact]
-        public void TipoDesconocidoSoloSumaSeparador()
+        public void CsvCuentaTipoDesconocidoYEntrecomillaValorConComa()
         {
             Layout layout = new Layout();
-            layout.LayoutCuerpo.Filas = new List<Fila> { new Fila { Tipo = "otro" }, Variable("Nombre", 2, " ", "Izquierda") };
+            layout.LayoutCuerpo.Filas = new List<Fila> { new Fila { Tipo = "otro" }, Variable("Nombre", 4, " ", "Izquierda") };
 
-            Assert.Equal(new[] { ",Na" }, Generar(layout, Datos("Ña"), "csv"));
+            Assert.Equal(new[] { ",Na  ", ",\"1,\"\"2\"" }, Generar(layout, Datos("Ña", "1,\"2"), "csv"));
         }
 
         [Fact]
-        public void LayoutVacioEscribeUnaLineaVaciaPorFilaYUnaSegundaVezAnade()
+        public void LayoutVacioEscribeUnaLineaVaciaPorFilaYUnaSegundaVezReemplaza()
         {
             Assert.Equal(new[] { "", "" }, Generar(new Layout(), Datos("Ña", "Luis"), "txt"));
-            Assert.Equal(4, Generar(new Layout(), Datos("Ña", "Luis"), "txt").Length);
+            Assert.Equal(2, Generar(new Layout(), Datos("Ña", "Luis"), "txt").Length);
         }
 
         [Fact]
-        public void CabeceraOPieSobreTablaVaciaLanza()
+        public void CabeceraYPieSobreTablaVaciaSeEscriben()
         {
-            Assert.Throws<IndexOutOfRangeException>(() => Generar(Completo(), Datos(), "txt"));
+            Assert.Equal(new[] { "INI\t1", "CAB", "PIE" }, Generar(Completo(), Datos(), "txt"));
         }
     }
 }
