@@ -9,27 +9,23 @@ namespace GeneradorLayout
         {
         }
         /// <summary>
-        /// Pads p with max copies of car on the side given by o, then cuts to tamanoColumna. With p
-        /// "Ana", max 5, width 4 and left orientation: "Ana     " becomes "Ana ".
+        /// Pads palabra with max copies of caracter on the side given by orientacion, then cuts to
+        /// tamanoColumna. With palabra "Ana", max 5, width 4 and left orientation: "Ana     " becomes
+        /// "Ana ".
         /// </summary>
-        public static string AjustarPalabra(string p, int max, int tamanoColumna, string car = " ", string o = "Izquierda")
+        public static string AjustarPalabra(string palabra, int max, int tamanoColumna, string caracter = " ", string orientacion = "Izquierda")
         {
-
-
-            int intPalabra = p.Length;
-
-
             if (max > 0)
             {
                 //Rellenamos por la derecha, 
                 // |Nombre       |
                 string rellenar = "";
                 // Any orientation text other than exactly "Izquierda" pads on the left.
-                if (o == Enum.GetName(typeof(Orientacion), Orientacion.Izquierda))
+                if (orientacion == Enum.GetName(typeof(Orientacion), Orientacion.Izquierda))
                 {
 
                     for (int i = 0; i < max; i++)
-                    { p = p + car; }
+                    { palabra = palabra + caracter; }
 
 
                 }
@@ -39,9 +35,9 @@ namespace GeneradorLayout
                     // |       Nombre|
 
                     for (int i = 0; i < max; i++)
-                    { rellenar += car; }
+                    { rellenar += caracter; }
 
-                    p = rellenar + p;
+                    palabra = rellenar + palabra;
                 }
 
 
@@ -49,21 +45,21 @@ namespace GeneradorLayout
 
             // Zero width returns the padded string uncut.
             if (tamanoColumna == 0)
-                return p;
+                return palabra;
             else
             {
                 //Debido a que hemos concatenado espacios por la izquierda o por la derecha, el taño de la palabra se desajusta, debemos de ajustarla al tamaño esperado.
-                if (o == Enum.GetName(typeof(Orientacion), Orientacion.Izquierda))
+                if (orientacion == Enum.GetName(typeof(Orientacion), Orientacion.Izquierda))
                 {
                     // Throws when the padded string is shorter than tamanoColumna, e.g. when max
                     // is smaller than the width minus the value length.
-                    return p.Substring(0, tamanoColumna);
+                    return palabra.Substring(0, tamanoColumna);
 
                 }
                 else
                 {
                     // Keeps the rightmost characters, so long values lose their start.
-                    return p.Substring(p.Length - tamanoColumna, tamanoColumna);
+                    return palabra.Substring(palabra.Length - tamanoColumna, tamanoColumna);
 
                 }
             }
